@@ -141,6 +141,11 @@ public class CharDisplayerStore : MonoBehaviour
         infoPanelDisplayed = false;
     }
 
+    void Start()
+    {
+        PlayerData = playerData;
+    }
+
 	void Update () 
 	{
         if(playerData!=null && playerData._sceneToLoad != 0)

@@ -97,7 +97,8 @@ public class LateralBloodPath : MonoBehaviour {
 				bloodSplats.Enqueue (newObject);
 				newObject.transform.SetParent (hL.collider.transform);
 			}
-			// Enqueued splats are never dequeued here, so the queue grows with every hit.
+			// Past maxSplats, the oldest splats are taken off and destroyed.
+			while (bloodSplats.Count > maxSplats) { Destroy (bloodSplats.Dequeue ()); }
 			yield return new WaitForSeconds (1 / rate);
 		}
 	}

@@ -27,8 +27,9 @@ public class sliderAudio : MonoBehaviour {
         }
         // Listeners are added after the saved values are applied, so loading the values does not
         // fire the volume-change events.
-        music.onValueChanged.AddListener(delegate {debugg();});      //when music slider value changed, run debugg() method
-        fX.onValueChanged.AddListener(delegate { AudioEvents.AudioManagerMenu.OnFXVolumeChanged(); });
+        // Each listener saves the sliders first, so the volume applied is the new one.
+        music.onValueChanged.AddListener(delegate { Update(); debugg(); });      //when music slider value changed, run debugg() method
+        fX.onValueChanged.AddListener(delegate { Update(); AudioEvents.AudioManagerMenu.OnFXVolumeChanged(); });
 
     }
 

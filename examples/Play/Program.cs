@@ -1,0 +1,137 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using AudioEvents;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The start: does the engine's part (loads the scenes, steps frames, passes keys and contacts)
+/// and takes one command a line. Each command steps the frames it names, one by default, then one
+/// line tells the scene's state.
+/// </summary>
+public static class Play
+{
+    static GameObject contact;
+
+    public static void Main()
+    {
+        Console.WriteLine(Start());
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            // A script's fault is logged and the game goes on, as in the engine.
+            try { Console.WriteLine(Run(line)); }
+            catch (Exception e) { Console.WriteLine("error: " + e); }
+        }
+        // As the engine does on quit.
+        PlayerPrefs.Save();
+    }
+
+    public static string Start()
+    {
+        Scenes.Register();
+        SceneManager.LoadScene(0);
+        Host.Frame();
+        return State();
+    }
+
+    public static string Run(string line)
+    {
+        string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return State();
+        string command = words[0], word = words.Length > 1 ? words[1] : null;
+        bool game = GameManager.preferences != null;
+        float value = 1;
+        if (word != null && command != "hit" && command != "trigger" && !float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+            return "bad number: " + word;
+        int n = (int)value, frames = 1;
+        CharDisplayerStore card = !game && n >= 0 && n < 5 ? Scenes.cards[n] : null;
+        Transform player = game ? playerController.myPlayer.transform : null;
+        if (card == null && (command == "info" || command == "buy" || command == "play") || command == "scene" && !Host.scenes.ContainsKey(n) || game && (command == "hit" || command == "trigger") && word == null)
+            return "bad number: " + line;
+        switch ((game ? "game " : "menu ") + command)
+        {
+            case "menu info": Click(card.infoButton); break;
+            case "menu buy": Click(card.purchaseButton); break;
+            case "menu play":
+                if (card.unlockPanel.activeSelf) return card.name + " is locked";
+                int index = Scenes.Get<CharacterMenu_Selection>(card, "playerData")._sceneToLoad;
+                if (index == 0) return card.name + " has no map";
+                AudioManagerMenu.OnGo();
+                Scenes.loader.LoadScene(index);
+                break;
+            case "menu left": AudioManagerMenu.OnButtonClickedAction(); TowerRotation.current.ToLeftMenu(); break;
+            case "menu right": AudioManagerMenu.OnButtonClickedAction(); TowerRotation.current.ToRightMenu(); break;
+            case "menu open": AudioManagerMenu.OnTowerOpening(); break;
+            case "menu close": AudioManagerMenu.OnTowerClosing(); break;
+            case "menu fx": Scenes.sliders.fX.value = value; break;
+            case "menu music": Scenes.sliders.music.value = value; break;
+            case "game a": case "game d": frames = n; Host.Hold(command, n); break;
+            case "game jump": Host.Press(KeyCode.Space); break;
+            case "game dash": Host.Press(KeyCode.LeftShift); break;
+            case "game release": playerController.myPlayer.InterruptJump(); break;
+            case "game land": player.gameObject.SendMessage("OnCollisionStay", new Collision(Other("floor"), player.position + Vector3.down * player.lossyScale.y / 2)); break;
+            case "game leave": player.gameObject.SendMessage("OnCollisionExit", new Collision(Other("floor"))); break;
+            case "game hit": player.gameObject.SendMessage("OnCollisionEnter", new Collision(Other(word), player.position)); break;
+            case "game trigger": player.gameObject.SendMessage("OnTriggerEnter", Other(word).AddComponent<Collider>()); break;
+            case "game y": player.position = new Vector3(player.position.x, value, player.position.z); break;
+            case "game tier": floorDisplacement.current.IncreaseTier(); break;
+            case "game share": Scenes.deathCanvas.GetComponent<ShareAction>().CaptureScreenShot(); break;
+            case "game floors": Console.WriteLine(Floors()); break;
+            case "menu wait": case "game wait": frames = n; break;
+            case "menu scene": case "game scene": SceneManager.LoadScene(n); break;
+            default: return "unknown command: " + line;
+        }
+        for (int i = 0; i < frames; i++) Host.Frame();
+        return State();
+    }
+
+    static void Click(Component button)
+    {
+        if (button) button.GetComponent<EventTrigger>().OnPointerClick(new PointerEventData());
+    }
+
+    /// <summary>
+    /// What the player touches, as the physics engine would hand it over.
+    /// </summary>
+    static GameObject Other(string tag)
+    {
+        if (contact) UnityEngine.Object.Destroy(contact);
+        contact = new GameObject("Contact") { tag = tag };
+        return contact;
+    }
+
+    /// <summary>
+    /// Each floor from the bottom up: its height and the lanes of its six sections (0 empty,
+    /// 1 floor, 2 wall), with T for a lane that holds a trap.
+    /// </summary>
+    public static string Floors()
+    {
+        return string.Join("\n", floorDisplacement.current.floors.OrderBy(f => f.position.y).Select(f =>
+            f.name + " y " + f.position.y.ToString("0.0", CultureInfo.InvariantCulture) + ": " + string.Join(" ", f.GetComponent<floorCrafter>().mFloorSections.Select(s =>
+                string.Concat(Enumerable.Range(0, 3).Select(k => s[k] + (s.pieceTraps[k] != null && (s.pieceTraps[k].tU || s.pieceTraps[k].tD || s.pieceTraps[k].tL || s.pieceTraps[k].tR) ? "T" : "")))))));
+    }
+
+    public static string State()
+    {
+        if (GameManager.preferences == null)
+        {
+            var audio = AudioManagerMenu.instance;
+            return string.Join(" | ", Scenes.cards.Select(c => c.name + ": " + (c.unlockPanel.activeSelf ? "locked" : "unlocked") + (c.nameDisplay ? ", " + c.nameDisplay.text : "") + ", " + c.purchaseButtonText.text))
+                + " | info " + (GameObject.Find("Info_Panel").GetComponent<Animator>().GetBool("BeingDisplayed") ? "open: " + CharDisplayerStore.infoDisplay.text + ", " + CharDisplayerStore.reqDisplay.requirementText.text.Replace("\n", ", ") : "closed")
+                + " | music " + Scenes.sliders.music.value + " (" + Scenes.Get<AudioSource>(audio, "mainSource").volume + ") fx " + Scenes.sliders.fX.value + " (" + Scenes.Get<AudioSource>(audio, "source").volume + ")"
+                + " | face " + TowerRotation.current.CurrentRot;
+        }
+        var gm = GameManager.preferences;
+        var controller = playerController.myPlayer;
+        var death = Scenes.deathCanvas.GetComponent<DeathCanvas_Action>();
+        return "player " + controller.transform.position + " velocity " + controller.GetComponent<Rigidbody>().velocity
+            + (controller.grounded ? " grounded" : " in the air") + ", extra jumps " + Scenes.Get<int>(controller, "extraJumps")
+            + " | points " + gm.currentPoints + " record " + PlayerPrefs.GetInt(gm.prefName)
+            + " | speed " + floorDisplacement.current.speed.ToString("0.00", CultureInfo.InvariantCulture) + " tier " + floorDisplacement.current.tier
+            + " | face " + TowerRotation.current.CurrentRot + " | lives " + playerBasicBehaviour.myPlayer.lives
+            + (Scenes.deathCanvas.activeSelf ? " | death screen: " + Scenes.Get<UnityEngine.UI.Text>(death, "points").text + " " + Scenes.Get<UnityEngine.UI.Text>(death, "msg").text : "");
+    }
+}
