@@ -44,21 +44,22 @@ public static class Play
         string command = words[0], word = words.Length > 1 ? words[1] : null;
         bool game = GameManager.preferences != null;
         float value = 1;
+        if (word == null && "info buy play fx music y scene hit trigger".Split(' ').Contains(command)) return "missing value: " + line;
         if (word != null && command != "hit" && command != "trigger" && !float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
             return "bad number: " + word;
         int n = (int)value, frames = 1;
         CharDisplayerStore card = !game && n >= 0 && n < 5 ? Scenes.cards[n] : null;
         Transform player = game ? playerController.myPlayer.transform : null;
-        if (card == null && (command == "info" || command == "buy" || command == "play") || command == "scene" && !Host.scenes.ContainsKey(n) || game && (command == "hit" || command == "trigger") && word == null)
-            return "bad number: " + line;
+        if (!game && card == null && (command == "info" || command == "buy" || command == "play") || command == "scene" && !Host.scenes.ContainsKey(n))
+            return "bad number: " + word;
         switch ((game ? "game " : "menu ") + command)
         {
             case "menu info": Click(card.infoButton); break;
             case "menu buy": Click(card.purchaseButton); break;
             case "menu play":
-                if (card.unlockPanel.activeSelf) return card.name + " is locked";
+                if (card.unlockPanel.activeSelf) return Scenes.names[n] + " is locked";
                 int index = Scenes.Get<CharacterMenu_Selection>(card, "playerData")._sceneToLoad;
-                if (index == 0) return card.name + " has no map";
+                if (index == 0) return Scenes.names[n] + " has no map";
                 AudioManagerMenu.OnGo();
                 Scenes.loader.LoadScene(index);
                 break;

@@ -128,7 +128,7 @@ public static class Scenes
         if (who == Character.MeatCube)
         {
             Add<AudioSource>(sounds);
-            Add<AudioControllerSIB>(sounds).damageClip = Clip("damage");
+            Set(Add<AudioControllerSIB>(sounds), "damageClip", Clip("damage"));
         }
 
         GameObject tower = Make("Tower_Object");

@@ -16,7 +16,8 @@ namespace AudioEvents
 
         AudioSource source;
 
-        public AudioClip damageClip;
+        [SerializeField]
+        AudioClip damageClip;
 
         void Awake()
         {

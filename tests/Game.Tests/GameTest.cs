@@ -32,10 +32,15 @@ public abstract class GameTest
     /// </summary>
     protected static string Output(params string[] commands)
     {
+        return Said(() => { foreach (string command in commands) Run(command); });
+    }
+
+    protected static string Said(Action action)
+    {
         TextWriter console = Console.Out;
         var said = new StringWriter();
         Console.SetOut(said);
-        try { foreach (string command in commands) Run(command); }
+        try { action(); }
         finally { Console.SetOut(console); }
         return said.ToString();
     }

@@ -162,6 +162,7 @@ public class JobTests : GameTest
         Assert.True(Camera.main.transform.position == new Vector3(7, 7, 60));
         Assert.All(Death.childButtons, b => Assert.True(b.activeSelf));
         Assert.Equal(("3", "NEW RECORD"), (Get<Text>(Death, "points").text, Get<Text>(Death, "msg").text));
+        Assert.False(GameObject.Find("UnlockNotice").GetComponent<Image>().enabled);
         Vector3 screen = Camera.main.WorldToScreenPoint(Player.position);
         Assert.True(GameObject.Find("DeathIndicator").transform.localPosition == new Vector3(screen.x - 180, screen.y - 320, 0));
     }
