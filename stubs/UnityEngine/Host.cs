@@ -36,7 +36,8 @@ namespace UnityEngine
         static int frame;
 
         /// <summary>
-        /// Registers a prefab under a Resources path; it leaves the scene and never wakes.
+        /// Registers a prefab under a Resources path; it leaves the scene and never wakes. With no
+        /// path it only leaves the scene, for a prefab that a field refers to.
         /// </summary>
         public static void Prefab(string path, GameObject prefab)
         {
