@@ -39,30 +39,30 @@ public static class Scenes
     {
         GameObject camera = Make("Main Camera");
         camera.tag = "MainCamera";
-        Add<Camera>(camera);
-        Add<AudioSource>(camera);
-        var audio = Add<AudioManagerMenu>(camera);
+        camera.AddComponent<Camera>();
+        camera.AddComponent<AudioSource>();
+        var audio = camera.AddComponent<AudioManagerMenu>();
         Set(audio, "fxClips", new[] { Clip("click"), Clip("tower opening"), Clip("tower closing"), Clip("go") });
         Set(audio, "musicClip", Clip("menu music"));
         Set(audio, "musicLoop", Clip("menu loop"));
-        Add<StoreInitializer>(Make("StoreInitializer"));
+        Make("StoreInitializer").AddComponent<StoreInitializer>();
         CharacterMenu_Selection[] items = Items();
-        Add<mSoomla_StoreManager>(Make("StoreManager")).objs = items;
+        Make("StoreManager").AddComponent<mSoomla_StoreManager>().objs = items;
         GameObject panel = Make("Info_Panel");
-        Add<Animator>(panel);
-        Add<UnlockRequirementsDisplay>(panel).requirementText = Add<Text>(Make("Requirements", panel));
-        Add<Text>(Make("InfoPanel_Text"));
+        panel.AddComponent<Animator>();
+        panel.AddComponent<UnlockRequirementsDisplay>().requirementText = Make("Requirements", panel).AddComponent<Text>();
+        Make("InfoPanel_Text").AddComponent<Text>();
         cards = items.Select(Card).ToArray();
-        sliders = Add<sliderAudio>(Make("Sliders"));
-        sliders.music = Add<Slider>(Make("Music", sliders.gameObject));
-        sliders.fX = Add<Slider>(Make("FX", sliders.gameObject));
+        sliders = Make("Sliders").AddComponent<sliderAudio>();
+        sliders.music = Make("Music", sliders.gameObject).AddComponent<Slider>();
+        sliders.fX = Make("FX", sliders.gameObject).AddComponent<Slider>();
         GameObject tower = Make("MenuTower");
-        Add<TowerRotation>(tower).rotFade = 0.2f;
-        var cube = Add<rotateCube>(Make("MenuCube", tower));
+        tower.AddComponent<TowerRotation>().rotFade = 0.2f;
+        var cube = Make("MenuCube", tower).AddComponent<rotateCube>();
         cube.rot1 = new Vector3(0, 45, 0);
         cube.rot2 = new Vector3(30, 0, 0);
         cube.rot3 = new Vector3(0, -45, 0);
-        loader = Add<tempMenuBehaviour>(Make("SceneLoader"));
+        loader = Make("SceneLoader").AddComponent<tempMenuBehaviour>();
     }
 
     static CharacterMenu_Selection[] Items()
@@ -70,7 +70,7 @@ public static class Scenes
         var items = new CharacterMenu_Selection[5];
         for (int i = 0; i < 5; i++)
         {
-            items[i] = Add<CharacterMenu_Selection>(Make(names[i]));
+            items[i] = Make(names[i]).AddComponent<CharacterMenu_Selection>();
             items[i].unlocked = i == 0;
             items[i].icon = new Sprite { name = names[i] + " icon" };
             items[i].mapImage = i < 4 ? new Sprite { name = names[i] + " map" } : null;
@@ -85,20 +85,20 @@ public static class Scenes
     static CharDisplayerStore Card(CharacterMenu_Selection item, int index)
     {
         GameObject g = Make("Card" + index, null, typeof(RectTransform));
-        Add<Image>(g);
-        var card = Add<CharDisplayerStore>(g);
+        g.AddComponent<Image>();
+        var card = g.AddComponent<CharDisplayerStore>();
         Set(card, "playerData", item);
-        card.nameDisplay = Add<Text>(Make("Name", g));
-        card.iconDisplay = Add<Image>(Make("Icon", g, typeof(RectTransform)));
+        card.nameDisplay = Make("Name", g).AddComponent<Text>();
+        card.iconDisplay = Make("Icon", g, typeof(RectTransform)).AddComponent<Image>();
         card.iconDisplay.rectTransform.anchoredPosition = new Vector2(-60, 20);
         GameObject info = Make("InfoButton", g);
-        card.infoButton = Add<Button>(info);
-        Add<EventTrigger>(info);
-        card.infoButtonText = Add<Text>(Make("Text", info));
+        card.infoButton = info.AddComponent<Button>();
+        info.AddComponent<EventTrigger>();
+        card.infoButtonText = Make("Text", info).AddComponent<Text>();
         GameObject buy = Make("BuyButton", g);
-        card.purchaseButton = Add<Button>(buy);
-        Add<EventTrigger>(buy);
-        card.purchaseButtonText = Add<Text>(Make("Text", buy));
+        card.purchaseButton = buy.AddComponent<Button>();
+        buy.AddComponent<EventTrigger>();
+        card.purchaseButtonText = Make("Text", buy).AddComponent<Text>();
         card.unlockPanel = Make("LockPanel", g);
         return card;
     }
@@ -108,7 +108,7 @@ public static class Scenes
         int c = (int)who;
         string folder = "GameObjects/" + folders[c] + "/";
         Prefabs(folder);
-        var manager = Add<GameManager>(Make("GameManager"));
+        var manager = Make("GameManager").AddComponent<GameManager>();
         manager.currentCharacter = who;
         manager.prefName = records[c];
         manager.trapAppearingRatio = 0.3f;
@@ -117,24 +117,24 @@ public static class Scenes
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0, 7, 60);
         camera.transform.rotation = Quaternion.Euler(0, 180, 0);
-        Add<Camera>(camera);
-        var music = Add<AudioSource>(camera);
-        var fx = Add<AudioSource>(Make("FXAudio"));
+        camera.AddComponent<Camera>();
+        var music = camera.AddComponent<AudioSource>();
+        var fx = Make("FXAudio").AddComponent<AudioSource>();
         GameObject sounds = Make("AudioController");
-        var clips = Add<AudioControler01>(sounds);
+        var clips = sounds.AddComponent<AudioControler01>();
         clips.firstJumpAudio = Clip("jump");
         clips.secondJumpAudio = Clip("air jump");
         clips.dashAudio = Clip("dash");
         if (who == Character.MeatCube)
         {
-            Add<AudioSource>(sounds);
-            Set(Add<AudioControllerSIB>(sounds), "damageClip", Clip("damage"));
+            sounds.AddComponent<AudioSource>();
+            Set(sounds.AddComponent<AudioControllerSIB>(), "damageClip", Clip("damage"));
         }
 
         GameObject tower = Make("Tower_Object");
-        Add<TowerRotation>(tower).rotFade = 0.2f;
+        tower.AddComponent<TowerRotation>().rotFade = 0.2f;
         GameObject floorsObject = Make("Floors", tower);
-        var scroll = Add<floorDisplacement>(floorsObject);
+        var scroll = floorsObject.AddComponent<floorDisplacement>();
         scroll.mapScale = 1;
         scroll.initialSpeed = 1;
         scroll.speedIncreaseRate = 0.2f;
@@ -147,17 +147,17 @@ public static class Scenes
         {
             GameObject floor = Make("Floor" + f, floorsObject);
             floor.transform.localPosition = new Vector3(0, 2.5f * f, 0);
-            floors[f] = Add<floorCrafter>(floor);
+            floors[f] = floor.AddComponent<floorCrafter>();
             floors[f].mFloorSections = new floorSection[0];
             floors[f].craftMe = f > 0;
-            var section = Add<floorSection>(Make("Section", floor));
+            var section = Make("Section", floor).AddComponent<floorSection>();
             section.mapPefabsFolder = folders[c];
             section.spawnPositions = new Transform[3];
             for (int k = 0; k < 3; k++)
             {
                 GameObject spawn = Make("Spawn" + k, section.gameObject);
                 spawn.transform.localPosition = new Vector3(2.5f * (1 - k), 0, 7);
-                Add<bugFixer>(spawn);
+                spawn.AddComponent<bugFixer>();
                 section.spawnPositions[k] = spawn.transform;
                 if (f > 0) continue;
                 // The bottom floor is laid whole, as a designer leaves it in the scene.
@@ -172,40 +172,40 @@ public static class Scenes
         scroll.floors = floors.Select(f => f.transform).ToArray();
 
         GameObject hud = Make("HUD", null, typeof(RectTransform));
-        Add<Canvas>(hud);
+        hud.AddComponent<Canvas>();
         ((RectTransform)hud.transform).sizeDelta = new Vector2(360, 640);
         GameObject bar = Make("Bar", hud, typeof(RectTransform));
-        Add<Image>(bar).color = Color.cyan;
-        Add<BarFiller>(bar).animC = Curve(1, 0.5f, 1);
-        Add<BorderMaskScaler_UI>(Make("BorderMask", hud, typeof(RectTransform))).sideDist = 40;
+        bar.AddComponent<Image>().color = Color.cyan;
+        bar.AddComponent<BarFiller>().animC = Curve(1, 0.5f, 1);
+        Make("BorderMask", hud, typeof(RectTransform)).AddComponent<BorderMaskScaler_UI>().sideDist = 40;
         bandages = who == Character.MeatCube ? Enumerable.Range(0, 3).Select(i => Make("Bandage" + i, hud)).ToArray() : new GameObject[0];
 
         deathCanvas = Make("DeathCanvas", null, typeof(RectTransform));
-        var canvas = Add<Canvas>(deathCanvas);
-        var death = Add<DeathCanvas_Action>(deathCanvas);
+        var canvas = deathCanvas.AddComponent<Canvas>();
+        var death = deathCanvas.AddComponent<DeathCanvas_Action>();
         death.animC = Curve(0, 1);
         death.audioSources = new[] { music, fx };
         death.deathAudio = Clip("death");
-        Set(death, "points", Add<Text>(Make("Points", deathCanvas)));
-        Set(death, "msg", Add<Text>(Make("Message", deathCanvas)));
+        Set(death, "points", Make("Points", deathCanvas).AddComponent<Text>());
+        Set(death, "msg", Make("Message", deathCanvas).AddComponent<Text>());
         death.childButtons = new[] { Make("RetryButton", deathCanvas), Make("MenuButton", deathCanvas) };
         foreach (GameObject button in death.childButtons) button.SetActive(false);
-        Add<DeathIndicatorRotation>(Make("DeathIndicator", deathCanvas, typeof(RectTransform))).animC = Curve(0, 1, 0);
+        Make("DeathIndicator", deathCanvas, typeof(RectTransform)).AddComponent<DeathIndicatorRotation>().animC = Curve(0, 1, 0);
         GameObject notice = Make("UnlockNotice", deathCanvas);
-        Add<Image>(notice);
-        Add<ImagePulseAlpha>(notice).animationCurve = Curve(0, 1, 0);
-        Add<ShareAction>(deathCanvas)._Canvas = canvas;
+        notice.AddComponent<Image>();
+        notice.AddComponent<ImagePulseAlpha>().animationCurve = Curve(0, 1, 0);
+        deathCanvas.AddComponent<ShareAction>()._Canvas = canvas;
         deathCanvas.SetActive(false);
 
         GameObject player = Make("temp_Player");
         player.tag = "Player";
         player.transform.position = new Vector3(0, 0.5f, 7.5f);
         player.transform.localScale = Vector3.one * 0.5f;
-        Add<Rigidbody>(player);
-        var controller = Add<playerController>(player);
+        player.AddComponent<Rigidbody>();
+        var controller = player.AddComponent<playerController>();
         controller.maxExtraJumps = who == Character.FlapBird ? -1 : 1;
         controller.speedMultiplier = who == Character.HexagonArrow ? 300 : 3;
-        var basic = Add<playerBasicBehaviour>(player);
+        var basic = player.AddComponent<playerBasicBehaviour>();
         basic.canvasToDisableOnDeath = new[] { hud };
         basic.bandages_MeatBoyOnly = bandages;
         basic.deathCanvas = deathCanvas;
@@ -216,23 +216,23 @@ public static class Scenes
         if (who == Character.MeatCube)
         {
             GameObject box = Make("MeatBox", player);
-            Add<Animator>(box);
-            Add<MeatBoxBehaviour>(box);
-            var blood = Add<LateralBloodPath>(player);
+            box.AddComponent<Animator>();
+            box.AddComponent<MeatBoxBehaviour>();
+            var blood = player.AddComponent<LateralBloodPath>();
             blood.bloodPrefab = Make("BloodSplat");
             Host.Prefab(null, blood.bloodPrefab);
             blood.rate = 10;
             blood.maxSplats = 5;
         }
 
-        Add<CheckUnlocks>(Make("CheckUnlocks")).chars = Items().Take(4).ToArray();
-        Add<InterstitialRequester>(Make("InterstitialRequester"));
+        Make("CheckUnlocks").AddComponent<CheckUnlocks>().chars = Items().Take(4).ToArray();
+        Make("InterstitialRequester").AddComponent<InterstitialRequester>();
         Make("backgroundEffects");
         if (who == Character.Neon)
         {
             GameObject neon = Make("NeonFloor");
-            Add<Renderer>(neon).material = new Material();
-            var pulse = Add<MatPulsation_Temp_NeonFloor>(neon);
+            neon.AddComponent<Renderer>().material = new Material();
+            var pulse = neon.AddComponent<MatPulsation_Temp_NeonFloor>();
             pulse.neonMovementCurve = Curve(0, 1, 0);
             pulse.neonLines = new Material();
             pulse.borderEffect = Make("NeonBorder");
@@ -240,17 +240,17 @@ public static class Scenes
             pulse.minScale = new Vector2(0.8f, 0.8f);
             pulse.maxScale = new Vector2(1, 1);
             pulse.matToPulsate = Enumerable.Range(0, 5).Select(i => new Material()).ToArray();
-            var light = Add<lightPulse>(Make("NeonLight"));
+            var light = Make("NeonLight").AddComponent<lightPulse>();
             light.maxScale = new Vector2(2, 3);
             light.axisYFixed = true;
         }
         if (who == Character.HexagonArrow)
         {
-            var colours = Add<MatPulsation_HexagonFloor>(Make("HexagonFloor"));
+            var colours = Make("HexagonFloor").AddComponent<MatPulsation_HexagonFloor>();
             colours.myColors = new[] { Color.red, Color.green, Color.blue };
             colours.myMaterials = new[] { new Material() };
             colours.myMaterialsDiffuse = new[] { new Material() };
-            var trail = Add<customTrailRenderer>(player);
+            var trail = player.AddComponent<customTrailRenderer>();
             trail.linePoints = new List<Transform>();
             trail.updateRate = 20;
             GameObject points = Make("TrailPoints");
@@ -269,11 +269,11 @@ public static class Scenes
             GameObject piece = Make(pieces[p]);
             GameObject mesh = Make("Mesh", piece);
             mesh.layer = 8;
-            Add<Collider>(mesh);
+            mesh.AddComponent<Collider>();
             mesh.transform.localPosition = new Vector3(0, p == 2 ? 1.25f : 0, 0);
             mesh.transform.localScale = new Vector3(2.5f, p == 2 ? 2.5f : 0.5f, 2);
             mesh.SetActive(p > 0);
-            var traps = Add<PieceTrapAdder>(piece);
+            var traps = piece.AddComponent<PieceTrapAdder>();
             traps.spawnUp = Spawn("SpawnUp", piece, 0, 0.25f);
             traps.spawnDown = Spawn("SpawnDown", piece, 0, -0.25f);
             traps.spawnLeft = Spawn("SpawnLeft", piece, 1.25f, 0);
@@ -292,7 +292,7 @@ public static class Scenes
     {
         GameObject limit = Make(name);
         limit.transform.position = new Vector3(x, 0, 7.5f);
-        var line = Add<gizmoLine>(limit);
+        var line = limit.AddComponent<gizmoLine>();
         line.gizmosColor = Color.red;
         line.lineHeight = 5;
         return limit.transform;
@@ -310,11 +310,6 @@ public static class Scenes
         var g = new GameObject(name, transform ?? typeof(Transform));
         if (parent != null) g.transform.SetParent(parent.transform);
         return g;
-    }
-
-    static T Add<T>(GameObject g) where T : Component
-    {
-        return g.AddComponent<T>();
     }
 
     static AudioClip Clip(string name)

@@ -68,15 +68,13 @@ namespace UnityEngine
                 var collider = g.GetComponent<Collider>();
                 if (collider == null || !g.activeInHierarchy || (layerMask & 1 << g.layer) == 0) continue;
                 Vector3 c = g.transform.position, s = g.transform.lossyScale;
+                float[] from = { origin.x, origin.y, origin.z }, along = { d.x, d.y, d.z }, centre = { c.x, c.y, c.z }, half = { Math.Abs(s.x) / 2, Math.Abs(s.y) / 2, Math.Abs(s.z) / 2 };
                 float near = 0, far = best;
                 for (int i = 0; i < 3 && near <= far; i++)
                 {
-                    float o = i == 0 ? origin.x : i == 1 ? origin.y : origin.z;
-                    float v = i == 0 ? d.x : i == 1 ? d.y : d.z;
-                    float lo = (i == 0 ? c.x : i == 1 ? c.y : c.z) - Math.Abs(i == 0 ? s.x : i == 1 ? s.y : s.z) / 2;
-                    float hi = lo + Math.Abs(i == 0 ? s.x : i == 1 ? s.y : s.z);
-                    if (Math.Abs(v) < 1e-6f) { if (o < lo || o > hi) near = far + 1; continue; }
-                    float t1 = (lo - o) / v, t2 = (hi - o) / v;
+                    float lo = centre[i] - half[i], hi = centre[i] + half[i];
+                    if (Math.Abs(along[i]) < 1e-6f) { if (from[i] < lo || from[i] > hi) near = far + 1; continue; }
+                    float t1 = (lo - from[i]) / along[i], t2 = (hi - from[i]) / along[i];
                     near = Math.Max(near, Math.Min(t1, t2));
                     far = Math.Min(far, Math.Max(t1, t2));
                 }

@@ -53,11 +53,6 @@ public abstract class GameTest
         for (int i = 0; i < seconds * 10; i++) Host.Frame(0.1f);
     }
 
-    protected static T Get<T>(object target, string field)
-    {
-        return Scenes.Get<T>(target, field);
-    }
-
     protected static Transform Player { get { return playerController.myPlayer.transform; } }
     protected static Vector3 Velocity { get { return playerController.myPlayer.GetComponent<Rigidbody>().velocity; } }
     protected static floorCrafter[] Floors { get { return floorDisplacement.current.floors.Select(f => f.GetComponent<floorCrafter>()).ToArray(); } }

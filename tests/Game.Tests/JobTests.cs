@@ -40,10 +40,10 @@ public class JobTests : GameTest
     {
         Run("scene 1");
         Run("jump");
-        Assert.Equal(0, Get<int>(playerController.myPlayer, "extraJumps"));
+        Assert.Equal(0, Scenes.Get<int>(playerController.myPlayer, "extraJumps"));
         Run("land");
         Assert.True(playerController.myPlayer.grounded);
-        Assert.Equal(1, Get<int>(playerController.myPlayer, "extraJumps"));
+        Assert.Equal(1, Scenes.Get<int>(playerController.myPlayer, "extraJumps"));
         Run("leave");
         Assert.False(playerController.myPlayer.grounded);
     }
@@ -161,7 +161,7 @@ public class JobTests : GameTest
         Run("wait 40");
         Assert.True(Camera.main.transform.position == new Vector3(7, 7, 60));
         Assert.All(Death.childButtons, b => Assert.True(b.activeSelf));
-        Assert.Equal(("3", "NEW RECORD"), (Get<Text>(Death, "points").text, Get<Text>(Death, "msg").text));
+        Assert.Equal(("3", "NEW RECORD"), (Scenes.Get<Text>(Death, "points").text, Scenes.Get<Text>(Death, "msg").text));
         Assert.False(GameObject.Find("UnlockNotice").GetComponent<Image>().enabled);
         Vector3 screen = Camera.main.WorldToScreenPoint(Player.position);
         Assert.True(GameObject.Find("DeathIndicator").transform.localPosition == new Vector3(screen.x - 180, screen.y - 320, 0));
@@ -244,7 +244,7 @@ public class JobTests : GameTest
         Run("scene 3");
         var blood = Player.GetComponent<LateralBloodPath>();
         Run("wait 60");
-        var splats = Get<Queue<GameObject>>(blood, "bloodSplats");
+        var splats = Scenes.Get<Queue<GameObject>>(blood, "bloodSplats");
         Assert.Equal(5, splats.Count);
         Assert.Equal(5, splats.Peek().transform.parent.childCount);
     }
@@ -307,8 +307,8 @@ public class JobTests : GameTest
     [Fact]
     public void J18_MusicLoopsAndSlidersApplyAtOnce()
     {
-        var music = Get<AudioSource>(AudioManagerMenu.instance, "mainSource");
-        var fx = Get<AudioSource>(AudioManagerMenu.instance, "source");
+        var music = Scenes.Get<AudioSource>(AudioManagerMenu.instance, "mainSource");
+        var fx = Scenes.Get<AudioSource>(AudioManagerMenu.instance, "source");
         Assert.True(music.loop && music.isPlaying);
         Assert.Equal("menu music", music.clip.name);
         Run("wait 60");

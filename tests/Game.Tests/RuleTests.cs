@@ -183,7 +183,7 @@ public class RuleTests : GameTest
         PlayerPrefs.SetInt("NeonRecord", 50);
         Run("scene 1");
         Run("hit deadly");
-        Assert.Equal("STREAK", Get<Text>(Death, "msg").text);
+        Assert.Equal("STREAK", Scenes.Get<Text>(Death, "msg").text);
         Assert.Equal(50, PlayerPrefs.GetInt("NeonRecord"));
     }
 
@@ -212,6 +212,6 @@ public class RuleTests : GameTest
         PlayerPrefs.SetFloat("musicVol", 0.4f);
         Play.Start();
         Assert.Equal((0.4f, 1f), (Scenes.sliders.music.value, Scenes.sliders.fX.value));
-        Assert.Equal(0.4f, Get<AudioSource>(AudioEvents.AudioManagerMenu.instance, "mainSource").volume);
+        Assert.Equal(0.4f, Scenes.Get<AudioSource>(AudioEvents.AudioManagerMenu.instance, "mainSource").volume);
     }
 }
