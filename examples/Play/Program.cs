@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using AudioEvents;
@@ -57,7 +58,7 @@ public static class Play
             case "menu info": Click(card.infoButton); break;
             case "menu buy": Click(card.purchaseButton); break;
             case "menu play":
-                if (card.unlockPanel.activeSelf) return Scenes.names[n] + " is locked";
+                if (Locked(n)) return Scenes.names[n] + " is locked";
                 int index = Scenes.Get<CharacterMenu_Selection>(card, "playerData")._sceneToLoad;
                 if (index == 0) return Scenes.names[n] + " has no map";
                 AudioManagerMenu.OnGo();
@@ -82,11 +83,24 @@ public static class Play
             case "game share": Scenes.deathCanvas.GetComponent<ShareAction>().CaptureScreenShot(); break;
             case "game floors": Console.WriteLine(Floors()); break;
             case "menu wait": case "game wait": frames = n; break;
-            case "menu scene": case "game scene": SceneManager.LoadScene(n); break;
+            case "menu scene": case "game scene":
+                // Scenes 1 to 4 are the characters 0 to 3, behind the same lock as their cards.
+                if (n > 0 && Locked(n - 1)) return Scenes.names[n - 1] + " is locked";
+                SceneManager.LoadScene(n);
+                break;
             default: return "unknown command: " + line;
         }
         for (int i = 0; i < frames; i++) Host.Frame();
         return State();
+    }
+
+    /// <summary>
+    /// The game's own lock check for character or item n, on the scene's selection object: the
+    /// menu's cards and the game's CheckUnlocks hold one each.
+    /// </summary>
+    static bool Locked(int n)
+    {
+        return !GameObject.Find(Scenes.names[n]).GetComponent<CharacterMenu_Selection>().CheckLockStatus();
     }
 
     static void Click(Component button)
@@ -117,22 +131,33 @@ public static class Play
 
     public static string State()
     {
+        string face = " | face " + TowerRotation.current.CurrentRot + " (" + Math.Round(TowerRotation.current.transform.eulerAngles.y) % 360 + "°)";
         if (GameManager.preferences == null)
         {
             var audio = AudioManagerMenu.instance;
             return string.Join(" | ", Scenes.cards.Select(c => c.name + ": " + (c.unlockPanel.activeSelf ? "locked" : "unlocked") + (c.nameDisplay ? ", " + c.nameDisplay.text : "") + ", " + c.purchaseButtonText.text))
                 + " | info " + (GameObject.Find("Info_Panel").GetComponent<Animator>().GetBool("BeingDisplayed") ? "open: " + CharDisplayerStore.infoDisplay.text + ", " + CharDisplayerStore.reqDisplay.requirementText.text.Replace("\n", ", ") : "closed")
                 + " | music " + Scenes.sliders.music.value + " (" + Scenes.Get<AudioSource>(audio, "mainSource").volume + ") fx " + Scenes.sliders.fX.value + " (" + Scenes.Get<AudioSource>(audio, "source").volume + ")"
-                + " | face " + TowerRotation.current.CurrentRot;
+                + face + " | cube " + GameObject.Find("MenuCube").transform.eulerAngles;
         }
         var gm = GameManager.preferences;
         var controller = playerController.myPlayer;
         var death = Scenes.deathCanvas.GetComponent<DeathCanvas_Action>();
+        GameObject box = GameObject.Find("MeatBox"), light = GameObject.Find("NeonLight"), hexagon = GameObject.Find("HexagonFloor");
+        var trail = controller.GetComponent<LineRenderer>();
+        var notice = Scenes.deathCanvas.activeSelf ? GameObject.Find("UnlockNotice").GetComponent<UnityEngine.UI.Image>() : null;
         return "player " + controller.transform.position + " velocity " + controller.GetComponent<Rigidbody>().velocity
             + (controller.grounded ? " grounded" : " in the air") + ", extra jumps " + Scenes.Get<int>(controller, "extraJumps")
-            + " | points " + gm.currentPoints + " record " + PlayerPrefs.GetInt(gm.prefName)
+            + " | points " + gm.currentPoints + " record " + PlayerPrefs.GetInt(gm.prefName) + " bar " + Scenes.bar.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)
             + " | speed " + floorDisplacement.current.speed.ToString("0.00", CultureInfo.InvariantCulture) + " tier " + floorDisplacement.current.tier
-            + " | face " + TowerRotation.current.CurrentRot + " | lives " + playerBasicBehaviour.myPlayer.lives
-            + (Scenes.deathCanvas.activeSelf ? " | death screen: " + Scenes.Get<UnityEngine.UI.Text>(death, "points").text + " " + Scenes.Get<UnityEngine.UI.Text>(death, "msg").text : "");
+            + face + " | lives " + playerBasicBehaviour.myPlayer.lives
+            + (box ? " | MeatBox turn " + ((Math.Round(box.transform.eulerAngles.y) + 180) % 360 - 180) + "°, Jumping " + box.GetComponent<Animator>().GetBool("Jumping") + ", Walking " + box.GetComponent<Animator>().GetBool("Walking")
+                + ", splats " + Scenes.Get<Queue<GameObject>>(controller.GetComponent<LateralBloodPath>(), "bloodSplats").Count(splat => splat) : "")
+            + (light ? " | neon " + MatPulsation_Temp_NeonFloor.curveCurrentValue.ToString("0.00", CultureInfo.InvariantCulture) + " light " + light.transform.localScale : "")
+            + (hexagon ? " | hexagon floor " + hexagon.GetComponent<MatPulsation_HexagonFloor>().myMaterials[0].color + " trail " + trail.positionCount + " points, newest " + trail.GetPosition(trail.positionCount - 1) : "")
+            + (Scenes.deathCanvas.activeSelf ? " | death screen: " + Scenes.Get<UnityEngine.UI.Text>(death, "points").text + " " + Scenes.Get<UnityEngine.UI.Text>(death, "msg").text
+                + ", time scale " + Time.timeScale.ToString("0.#####", CultureInfo.InvariantCulture) + ", camera x " + Camera.main.transform.position.x.ToString("0.00", CultureInfo.InvariantCulture)
+                + ", buttons " + (death.childButtons.All(b => b.activeSelf) ? "shown" : "hidden") + (notice.enabled ? ", notice alpha " + notice.color.a.ToString("0.00", CultureInfo.InvariantCulture) : "")
+                + ", indicator " + GameObject.Find("DeathIndicator").transform.localPosition : "");
     }
 }

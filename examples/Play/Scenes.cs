@@ -22,6 +22,7 @@ public static class Scenes
     public static CharDisplayerStore[] cards;
     public static sliderAudio sliders;
     public static tempMenuBehaviour loader;
+    public static Image bar;
     public static GameObject deathCanvas;
     public static GameObject[] bandages;
 
@@ -174,9 +175,10 @@ public static class Scenes
         GameObject hud = Make("HUD", null, typeof(RectTransform));
         hud.AddComponent<Canvas>();
         ((RectTransform)hud.transform).sizeDelta = new Vector2(360, 640);
-        GameObject bar = Make("Bar", hud, typeof(RectTransform));
-        bar.AddComponent<Image>().color = Color.cyan;
-        bar.AddComponent<BarFiller>().animC = Curve(1, 0.5f, 1);
+        GameObject barObject = Make("Bar", hud, typeof(RectTransform));
+        bar = barObject.AddComponent<Image>();
+        bar.color = Color.cyan;
+        barObject.AddComponent<BarFiller>().animC = Curve(1, 0.5f, 1);
         Make("BorderMask", hud, typeof(RectTransform)).AddComponent<BorderMaskScaler_UI>().sideDist = 40;
         bandages = who == Character.MeatCube ? Enumerable.Range(0, 3).Select(i => Make("Bandage" + i, hud)).ToArray() : new GameObject[0];
 

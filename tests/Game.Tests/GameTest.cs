@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Soomla.Store;
 using UnityEngine;
 using Xunit;
 
@@ -20,6 +21,14 @@ public abstract class GameTest
         PlayerPrefs.DeleteAll();
         UnityEngine.Random.InitState(7);
         Play.Start();
+    }
+
+    /// <summary>
+    /// Buys the characters of these scenes as the market's answer would, so that their scenes load.
+    /// </summary>
+    protected static void Unlock(params int[] scenes)
+    {
+        foreach (int scene in scenes) StoreEvents.OnItemPurchased(new SHexa_StoreAssets().GetGoods()[scene - 1], "");
     }
 
     protected static string Run(string command)

@@ -1,6 +1,7 @@
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using AudioEvents;
@@ -51,11 +52,12 @@ public class JobTests : GameTest
     [Fact]
     public void J03_InkBoyJumpsTurnsAndEasesBack()
     {
+        Unlock(3);
         Run("scene 3");
         GameObject box = GameObject.Find("MeatBox");
         Run("jump");
         Assert.True(box.GetComponent<Animator>().GetBool("Jump"));
-        Run("dash");
+        Assert.Contains("MeatBox turn 75°, Jumping True, Walking False", Run("dash"));
         Assert.Equal(Math.Sin(75 * Math.PI / 180), box.transform.forward.x, 3);
         Run("wait 30");
         Assert.Equal(1, box.transform.forward.z, 3);
@@ -89,6 +91,7 @@ public class JobTests : GameTest
     [Fact]
     public void J06_CraftedFloorsLoadTheirMapsPieces()
     {
+        Unlock(4);
         string[] pieces = { "TestModels_Empty(Clone)", "TestModels_CollMesh_01(Clone)", "TestModels_CollMesh_02(Clone)" };
         foreach (int scene in new[] { 1, 4 })
         {
@@ -139,7 +142,7 @@ public class JobTests : GameTest
         PlayerPrefs.SetInt("NeonRecord", 6);
         Run("scene 1");
         var bar = GameObject.Find("Bar").GetComponent<Image>();
-        Run("y 5.5");
+        Assert.Contains("points 3 record 6 bar 0.50", Run("y 5.5"));
         Assert.Equal((3, 0.5f, 6), (GameManager.preferences.currentPoints, bar.fillAmount, PlayerPrefs.GetInt("NeonRecord")));
         Run("y 17.5");
         Run("wait");
@@ -154,17 +157,18 @@ public class JobTests : GameTest
     {
         Run("scene 1");
         Run("y 5.5");
-        Run("hit deadly");
+        Assert.Contains("death screen: 3 NEW RECORD, time scale 0.00001, camera x 0.00, buttons hidden, indicator", Run("hit deadly"));
         Assert.False(playerBasicBehaviour.myPlayer.canvasToDisableOnDeath[0].activeSelf);
         Assert.True(Scenes.deathCanvas.activeSelf);
         Assert.Equal(0.00001f, Time.timeScale);
-        Run("wait 40");
+        string state = Run("wait 40");
         Assert.True(Camera.main.transform.position == new Vector3(7, 7, 60));
         Assert.All(Death.childButtons, b => Assert.True(b.activeSelf));
         Assert.Equal(("3", "NEW RECORD"), (Scenes.Get<Text>(Death, "points").text, Scenes.Get<Text>(Death, "msg").text));
         Assert.False(GameObject.Find("UnlockNotice").GetComponent<Image>().enabled);
         Vector3 screen = Camera.main.WorldToScreenPoint(Player.position);
         Assert.True(GameObject.Find("DeathIndicator").transform.localPosition == new Vector3(screen.x - 180, screen.y - 320, 0));
+        Assert.EndsWith("camera x 7.00, buttons shown, indicator " + GameObject.Find("DeathIndicator").transform.localPosition, state);
     }
 
     [Fact]
@@ -184,7 +188,8 @@ public class JobTests : GameTest
         var notice = GameObject.Find("UnlockNotice").GetComponent<Image>();
         Assert.True(notice.enabled);
         float alpha = notice.color.a;
-        Run("wait 10");
+        string state = Run("wait 10");
+        Assert.Contains("notice alpha " + notice.color.a.ToString("0.00", CultureInfo.InvariantCulture), state);
         Assert.NotEqual(alpha, notice.color.a);
     }
 
@@ -210,8 +215,9 @@ public class JobTests : GameTest
         Run("y 12");
         Run("wait 14");
         float before = MatPulsation_Temp_NeonFloor.curveCurrentValue;
-        Run("wait");
+        string state = Run("wait");
         float v = MatPulsation_Temp_NeonFloor.curveCurrentValue;
+        Assert.Contains("neon " + v.ToString("0.00", CultureInfo.InvariantCulture) + " light " + new Vector3(before * 2, 3, 1), state);
         Assert.InRange(v, 0.4f, 0.6f);
         Assert.Equal(Color.magenta * v, neon.matToPulsate[0].GetColor("_EmissionColor"));
         Assert.Equal(Color.cyan * v, neon.matToPulsate[3].GetColor("_Color"));
@@ -224,15 +230,17 @@ public class JobTests : GameTest
     [Fact]
     public void J14_HexagonColoursCycleAndTheTrailFollows()
     {
+        Unlock(4);
         Run("scene 4");
-        Run("wait 30");
+        string state = Run("wait 30");
         Material floor = GameObject.Find("HexagonFloor").GetComponent<MatPulsation_HexagonFloor>().myMaterials[0];
+        Assert.Contains("hexagon floor " + floor.color + " trail 5 points", state);
         Assert.InRange(floor.color.r, 0.2f, 0.3f);
         Assert.InRange(floor.color.g, 0.2f, 0.3f);
         var line = Player.GetComponent<LineRenderer>();
         Vector3 start = line.GetPosition(0);
         Run("y 3");
-        Run("wait 4");
+        Assert.EndsWith("trail 5 points, newest " + Player.position, Run("wait 4"));
         Assert.Equal(5, line.positionCount);
         Assert.True(line.GetPosition(4) == Player.position);
         Assert.True(line.GetPosition(0) == start);
@@ -241,9 +249,10 @@ public class JobTests : GameTest
     [Fact]
     public void J14_BloodSplatsKeepTheNewestMaxSplats()
     {
+        Unlock(3);
         Run("scene 3");
         var blood = Player.GetComponent<LateralBloodPath>();
-        Run("wait 60");
+        Assert.EndsWith("splats 5", Run("wait 60"));
         var splats = Scenes.Get<Queue<GameObject>>(blood, "bloodSplats");
         Assert.Equal(5, splats.Count);
         Assert.Equal(5, splats.Peek().transform.parent.childCount);
@@ -328,22 +337,29 @@ public class JobTests : GameTest
         Transform cube = GameObject.Find("MenuCube").transform;
         Run("wait 119");
         Assert.Equal(1, cube.forward.z, 2);
-        Run("wait 120");
+        Assert.EndsWith("face 0 (0°) | cube (29.75, 0, 0)", Run("wait 120"));
         Assert.Equal(-0.5f, cube.forward.y, 2);
         var faces = new[] { "left", "left", "left", "right", "right", "right", "right" }.Select(c => { Run(c); return TowerRotation.current.CurrentRot; });
         Assert.Equal(new[] { 1, 1, 1, 0, 5, 5, 5 }, faces);
-        Run("wait 60");
+        Assert.Contains("face 5 (300°)", Run("wait 60"));
         Assert.InRange(TowerRotation.current.transform.eulerAngles.y, 299.5f, 300.5f);
     }
 
     [Fact]
-    public void J20_ScenesLoadByBuildIndex()
+    public void J20_ScenesLoadByBuildIndexBehindTheLock()
     {
+        Assert.Equal(("Flapster is locked", "Flapster is locked"), (Run("play 1"), Run("scene 2")));
         Run("play 0");
         Assert.Equal(GameManager.CurrentCharacter.Neon, GameManager.preferences.currentCharacter);
+        Assert.Equal("Flapster is locked", Run("scene 2"));
+        PlayerPrefs.SetInt("NeonRecord", 5);
+        Run("scene 2");
+        Assert.Equal(GameManager.CurrentCharacter.FlapBird, GameManager.preferences.currentCharacter);
         Run("scene 0");
         Assert.True(GameManager.preferences == null);
         Assert.NotNull(GameObject.Find("Card0"));
+        Run("play 1");
+        Assert.Equal(GameManager.CurrentCharacter.FlapBird, GameManager.preferences.currentCharacter);
     }
 
     static IEnumerable<GameObject> Traps()

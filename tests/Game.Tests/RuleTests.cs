@@ -90,6 +90,7 @@ public class RuleTests : GameTest
     [Fact]
     public void AirJumpsCountDownUnlessUnlimitedAndOnlyAFloorBelowGrounds()
     {
+        Unlock(2);
         Run("scene 1");
         Run("jump");
         Run("jump");
@@ -108,6 +109,7 @@ public class RuleTests : GameTest
     [Fact]
     public void HexagonArrowIsPushedAndScrollsAtOnce()
     {
+        Unlock(4);
         Run("scene 4");
         Assert.True(floorDisplacement.current.move);
         float x = Player.position.x;
@@ -129,6 +131,7 @@ public class RuleTests : GameTest
     [Fact]
     public void TierStepsDifferByCharacter()
     {
+        Unlock(2, 3, 4);
         Run("scene 2");
         Run("tier");
         Assert.Equal((1, 2.15f, 0.35f), (floorDisplacement.current.tier, (float)System.Math.Round(floorDisplacement.current.maxSpeed, 4), (float)System.Math.Round(GameManager.preferences.trapAppearingRatio, 4)));
@@ -147,6 +150,7 @@ public class RuleTests : GameTest
     [Fact]
     public void InkBoyLosesLivesOnTrapsOnlyAndArrowDiesOnTriggersOnly()
     {
+        Unlock(3, 4);
         Run("scene 3");
         string said = Output("hit deadlyTrap", "hit deadlyTrap");
         Assert.Equal(2, said.Split("sound: damage").Length - 1);
