@@ -5,10 +5,13 @@ public class ImagePulseAlpha : MonoBehaviour {
 	public AnimationCurve animationCurve;
 	private Color colorA;
 	private Color colorB;
+	private bool started;
 
 	void OnEnable () {
 		// Re-checked on every enable, so the image shows only while an unlock has triggered.
 		GetComponent<UnityEngine.UI.Image>().enabled=CheckUnlocks.checker.UnlockTriggered();
+		// A deactivation stops the pulse; once Start has run, each enable starts it again.
+		if (started) StartCoroutine(_Update());
 	}
 
 	// Use this for initialization
@@ -17,6 +20,7 @@ public class ImagePulseAlpha : MonoBehaviour {
 		// Same colour with zero alpha: a curve value of 0 gives colorA, 1 gives fully transparent.
 		colorB = new Color(colorA.r,colorA.g,colorA.b,0f);
 		StartCoroutine(_Update());
+		started = true;
 	}
 	
 	IEnumerator _Update(){

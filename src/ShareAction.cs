@@ -27,6 +27,7 @@ public class ShareAction : MonoBehaviour {
                 Debug.Log("Texture got");
                 SaveTextureToFile(screenTexture, Application.persistentDataPath + "/HexaGravityScreenshot.png");
             }
+            Destroy(screenTexture);
 
 
         }
@@ -54,12 +55,16 @@ public class ShareAction : MonoBehaviour {
         AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
         AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
         intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
-        AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
-        AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + Application.persistentDataPath + "/HexaGravityScreenshot.png");
-        intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
-        intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
         AndroidJavaClass Play = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = Play.GetStatic<AndroidJavaObject>("currentActivity");
+        // Current Android refuses a file URI, so the file goes out as a content URI of the app's
+        // FileProvider (declared in its manifest under this authority), with a read grant.
+        AndroidJavaClass uriClass = new AndroidJavaClass("androidx.core.content.FileProvider");
+        AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("getUriForFile", currentActivity, Application.identifier + ".fileprovider", new AndroidJavaObject("java.io.File", Application.persistentDataPath + "/HexaGravityScreenshot.png"));
+        intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
+        // 1 is Intent.FLAG_GRANT_READ_URI_PERMISSION.
+        intentObject.Call<AndroidJavaObject>("addFlags", 1);
+        intentObject.Call<AndroidJavaObject>("setType", "image/png");
         currentActivity.Call("startActivity", intentObject);
     }
 

@@ -141,7 +141,7 @@ public class floorCrafter : MonoBehaviour {
 							mFloorSections [j].asigned [k] = true;
 							// Closes the piece when passage is blocked on both sides or against a
 							// closed neighbour, unless an adjacent piece is already open.
-							if ((wall && wall2 && !noRoom && !mFloorSections [j].OpenedPositionBesides (k)) || (closedLeft && wall) || (closedRight && wall2 && !noRoom && !mFloorSections [j].OpenedPositionBesides (k))) {
+							if ((wall && wall2 && !noRoom && !mFloorSections [j].OpenedPositionBesides (k)) || (closedLeft && wall && !noRoom && !mFloorSections [j].OpenedPositionBesides (k)) || (closedRight && wall2 && !noRoom && !mFloorSections [j].OpenedPositionBesides (k))) {
 								mFloorSections [j] [k] = 0;
 							} else {
 								mFloorSections [j] [k] = mFloorSections [j].hasAWall ? Random.Range (mFloorSections [j].OpenedPositionBesides (k) || noRoom ? 1 : 0, 2) : Random.Range (mFloorSections [j].OpenedPositionBesides (k) || noRoom ? 1 : 0, 3);

@@ -7,10 +7,14 @@ namespace UnityEngine
 {
     public class AndroidJavaObject
     {
-        readonly string className;
+        readonly string className, text;
         readonly List<string> calls = new List<string>();
 
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            this.className = className;
+            text = args.Length > 0 ? className + "(" + string.Join(", ", args) + ")" : className;
+        }
 
         public T GetStatic<T>(string fieldName)
         {
@@ -34,7 +38,7 @@ namespace UnityEngine
             if (methodName == "startActivity") Console.WriteLine("device: " + className + " starts " + args[0] + ": " + string.Join("; ", ((AndroidJavaObject)args[0]).calls));
         }
 
-        public override string ToString() { return className; }
+        public override string ToString() { return text; }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -191,6 +191,11 @@ namespace UnityEngine
     public static class Application
     {
         /// <summary>
+        /// The package name that the player settings give the build.
+        /// </summary>
+        public static string identifier { get { return "com.company.game"; } }
+
+        /// <summary>
         /// The folder in the environment variable PERSISTENT_DATA_PATH, else one in the user's local
         /// application data; made when missing.
         /// </summary>

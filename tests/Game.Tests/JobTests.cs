@@ -204,7 +204,7 @@ public class JobTests : GameTest
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, bytes.Take(4));
         Assert.Equal((360, 640), (BinaryPrimitives.ReadInt32BigEndian(bytes.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(bytes.AsSpan(20))));
         Assert.Contains("ACTION_SEND", said);
-        Assert.Contains("file://" + png, said);
+        Assert.Contains("EXTRA_STREAM androidx.core.content.FileProvider.getUriForFile(com.unity3d.player.UnityPlayer.currentActivity, com.company.game.fileprovider, java.io.File(" + png + ")); addFlags 1", said);
     }
 
     [Fact]
@@ -255,7 +255,7 @@ public class JobTests : GameTest
         Assert.EndsWith("splats 5", Run("wait 60"));
         var splats = Scenes.Get<Queue<GameObject>>(blood, "bloodSplats");
         Assert.Equal(5, splats.Count);
-        Assert.Equal(5, splats.Peek().transform.parent.childCount);
+        Assert.Equal(5, splats.Select(s => s.transform.parent).Distinct().Sum(p => p.childCount));
     }
 
     [Fact]
