@@ -23,7 +23,7 @@ namespace UnityEngine
 
         public T CallStatic<T>(string methodName, params object[] args)
         {
-            return (T)(object)new AndroidJavaObject(className + "." + methodName + "(" + string.Join(", ", args) + ")");
+            return (T)(object)new AndroidJavaObject(className + "." + methodName, args);
         }
 
         public T Call<T>(string methodName, params object[] args)
