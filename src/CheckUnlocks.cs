@@ -9,20 +9,20 @@ public class CheckUnlocks : MonoBehaviour {
     public static CheckUnlocks checker;
 
     public CharacterMenu_Selection[] chars;      
-    bool[] iniCharBlocked;
+    bool[] iniCharUnlocked;
 
 	// Use this for initialization
 	void Start () {
         checker = this;
-        iniCharBlocked = new bool[chars.Length];
-        for(int i = 0; i < iniCharBlocked.Length; i++) { iniCharBlocked[i] = chars[i].CheckLockStatus(); }
+        iniCharUnlocked = new bool[chars.Length];
+        for(int i = 0; i < iniCharUnlocked.Length; i++) { iniCharUnlocked[i] = chars[i].CheckLockStatus(); }
 	}
 
     public bool UnlockTriggered()
     {
         // Also returns true if a character became locked again. chars must keep its Start order
         // and length.
-        for(int i = 0; i < iniCharBlocked.Length; i++) { if (iniCharBlocked[i] != chars[i].CheckLockStatus()) { return true; } }
+        for(int i = 0; i < iniCharUnlocked.Length; i++) { if (iniCharUnlocked[i] != chars[i].CheckLockStatus()) { return true; } }
         return false;
     }
 }

@@ -37,7 +37,7 @@ public class ShareAction : MonoBehaviour {
     {
         byte[] textureBytes = tex.EncodeToPNG();
         // FileMode.Create overwrites the previous screenshot.
-        file = File.Open(Application.persistentDataPath + "/HexaGravityScreenshot.png", FileMode.Create);
+        file = File.Open(fileName, FileMode.Create);
         BinaryWriter writer = new BinaryWriter(file);
 
         writer.Write(textureBytes);
@@ -55,8 +55,8 @@ public class ShareAction : MonoBehaviour {
         AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
         AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
         intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
-        AndroidJavaClass Play = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = Play.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
         // Current Android refuses a file URI, so the file goes out as a content URI of the app's
         // FileProvider (declared in its manifest under this authority), with a read grant.
         AndroidJavaClass uriClass = new AndroidJavaClass("androidx.core.content.FileProvider");
