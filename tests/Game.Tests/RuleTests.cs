@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on, related cases grouped.
+/// The rules that the features rest on, related cases grouped.
 /// </summary>
 public class RuleTests : GameTest
 {

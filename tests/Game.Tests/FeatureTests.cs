@@ -11,12 +11,12 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test for each job of the game, run from the example's scenes as its commands run them.
+/// One test for each feature of the game, run from the example's scenes as its commands run them.
 /// </summary>
-public class JobTests : GameTest
+public class FeatureTests : GameTest
 {
     [Fact]
-    public void J01_KeysRunJumpDashAndRelease()
+    public void KeysRunJumpDashAndRelease()
     {
         Run("scene 1");
         var fx = GameObject.Find("FXAudio").GetComponent<AudioSource>();
@@ -37,7 +37,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J02_FloorBelowGroundsAndRefillsAirJumps()
+    public void FloorBelowGroundsAndRefillsAirJumps()
     {
         Run("scene 1");
         Run("jump");
@@ -50,7 +50,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J03_InkBoyJumpsTurnsAndEasesBack()
+    public void InkBoyJumpsTurnsAndEasesBack()
     {
         Unlock(3);
         Run("scene 3");
@@ -64,7 +64,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J04_PassingTheSideLimitTurnsTheTower()
+    public void PassingTheSideLimitTurnsTheTower()
     {
         Run("scene 1");
         Run("a 95");
@@ -74,7 +74,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J05_FloorsScrollRampAndRecycle()
+    public void FloorsScrollRampAndRecycle()
     {
         Run("scene 1");
         Run("y 5");
@@ -89,7 +89,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J06_CraftedFloorsLoadTheirMapsPieces()
+    public void CraftedFloorsLoadTheirMapsPieces()
     {
         Unlock(4);
         string[] pieces = { "TestModels_Empty(Clone)", "TestModels_CollMesh_01(Clone)", "TestModels_CollMesh_02(Clone)" };
@@ -109,7 +109,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J07_TrapsAreSpikesAtTierOneThenSawsToo()
+    public void TrapsAreSpikesAtTierOneThenSawsToo()
     {
         Run("scene 1");
         Run("tier");
@@ -123,7 +123,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J08_IncreaseTierRaisesTheDifficulty()
+    public void IncreaseTierRaisesTheDifficulty()
     {
         Run("scene 1");
         floorDisplacement floors = floorDisplacement.current;
@@ -137,7 +137,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J09_PointsFillTheBarAndPassTheRecord()
+    public void PointsFillTheBarAndPassTheRecord()
     {
         PlayerPrefs.SetInt("NeonRecord", 6);
         Run("scene 1");
@@ -153,7 +153,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J10_DeadlyContactShowsTheDeathScreen()
+    public void DeadlyContactShowsTheDeathScreen()
     {
         Run("scene 1");
         Run("y 5.5");
@@ -172,7 +172,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J11_EverySecondDeathShowsAnAd()
+    public void EverySecondDeathShowsAnAd()
     {
         Run("play 0");
         string said = Output("hit deadly", "scene 1", "hit deadly", "scene 1", "hit deadly");
@@ -180,7 +180,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J12_AnUnlockDuringTheRunPulsesTheNotice()
+    public void AnUnlockDuringTheRunPulsesTheNotice()
     {
         Run("scene 1");
         Run("y 12");
@@ -194,7 +194,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J13_ShareSavesAPngAndSendsAnIntent()
+    public void ShareSavesAPngAndSendsAnIntent()
     {
         Run("scene 1");
         Run("hit deadly");
@@ -208,7 +208,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J14_NeonFloorAndLightsPulse()
+    public void NeonFloorAndLightsPulse()
     {
         Run("scene 1");
         var neon = GameObject.Find("NeonFloor").GetComponent<MatPulsation_Temp_NeonFloor>();
@@ -228,7 +228,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J14_HexagonColoursCycleAndTheTrailFollows()
+    public void HexagonColoursCycleAndTheTrailFollows()
     {
         Unlock(4);
         Run("scene 4");
@@ -247,7 +247,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J14_BloodSplatsKeepTheNewestMaxSplats()
+    public void BloodSplatsKeepTheNewestMaxSplats()
     {
         Unlock(3);
         Run("scene 3");
@@ -259,7 +259,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J14_CleanUpMaskAndGizmos()
+    public void CleanUpMaskAndGizmos()
     {
         Run("scene 1");
         Transform spawn = Floors[1].mFloorSections[0].spawnPositions[0];
@@ -277,7 +277,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J15_StoreCardsShowTheirItems()
+    public void StoreCardsShowTheirItems()
     {
         CharDisplayerStore[] cards = Scenes.cards;
         Assert.Equal(Scenes.names.Take(4), cards.Take(4).Select(c => c.nameDisplay.text));
@@ -289,7 +289,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J16_InfoPanelOpensSwapsAndCloses()
+    public void InfoPanelOpensSwapsAndCloses()
     {
         Animator panel = GameObject.Find("Info_Panel").GetComponent<Animator>();
         Run("info 1");
@@ -303,7 +303,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J17_BuyAsksTheMarketAndAPurchaseUnlocks()
+    public void BuyAsksTheMarketAndAPurchaseUnlocks()
     {
         Assert.Contains("market: buy " + SHexa_StoreAssets.char2ID + " (0.50): unpaid", Output("buy 1"));
         Assert.True(Scenes.cards[1].unlockPanel.activeSelf);
@@ -314,7 +314,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J18_MusicLoopsAndSlidersApplyAtOnce()
+    public void MusicLoopsAndSlidersApplyAtOnce()
     {
         var music = Scenes.Get<AudioSource>(AudioManagerMenu.instance, "mainSource");
         var fx = Scenes.Get<AudioSource>(AudioManagerMenu.instance, "source");
@@ -332,7 +332,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J19_ArrowsTurnTheMenuTowerAndTheCubeCycles()
+    public void ArrowsTurnTheMenuTowerAndTheCubeCycles()
     {
         Transform cube = GameObject.Find("MenuCube").transform;
         Run("wait 119");
@@ -346,7 +346,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J20_ScenesLoadByBuildIndexBehindTheLock()
+    public void ScenesLoadByBuildIndexBehindTheLock()
     {
         Assert.Equal(("Flapster is locked", "Flapster is locked"), (Run("play 1"), Run("scene 2")));
         Run("play 0");
